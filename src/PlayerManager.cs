@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayerManager : MonoBehaviour {
+
+    public static PlayerManager Instance;
+
+    public GameObject Player { get; set; }
+    public GameObject OtherPlayer { get; set; }
+    public int PlayerIdx { get; set; }
+
+    // Use this for initialization
+    void Start() {
+        // Shared instance, kept across scene loads.
+        Instance = this;
+        DontDestroyOnLoad(this);
+        StartCoroutine(FindPlayer());
+    }
+
+    private System.Collections.IEnumerator FindPlayer()
+    {
+        // Every second re-reads Player from the first "PlayerTB"-tagged object, overwriting values
+        // set elsewhere, or null if none exists.
+        Player = GameObject.FindGameObjectWithTag("PlayerTB");
+        yield return new WaitForSeconds(1);
+        yield return FindPlayer();
+    }
+}
