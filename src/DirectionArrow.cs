@@ -31,12 +31,14 @@ public class DirectionArrow : MonoBehaviour {
     // Use this for initialization
     void Start () {
         _initialRotation = transform.rotation;
-        // eulerAngles reports 0 to 360, so a start of -90 reads as 270.
+        // eulerAngles reports 0 to 360, so above 180 reads as negative: a start of -90 stays -90.
         _vectorRotation = _initialRotation.eulerAngles;
+        if (_vectorRotation.z > 180) _vectorRotation.z -= 360;
     }
 	
 	// Update is called once per frame
 	void Update () {
+        if (Input.GetMouseButton(0)) HoldingOnArea();
 	}
 
 

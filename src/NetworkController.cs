@@ -42,7 +42,16 @@ public class NetworkController : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
+        PhotonNetwork.ConnectUsingSettings("1.0");
 	}
+
+    void OnJoinedLobby() {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    void OnPhotonRandomJoinFailed() {
+        PhotonNetwork.CreateRoom(null);
+    }
 	
 	// Update is called once per frame
 	void Update () {

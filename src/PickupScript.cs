@@ -20,8 +20,7 @@ public class PickupScript : MonoBehaviour {
 	}
 
     void OnCollisionEnter2D(Collision2D collider) {
-        // Both player tags act on PlayerManager.Instance.Player, the local player, whichever of
-        // the two collided.
+        // Both player tags act on the player that collided.
         if (collider.gameObject.tag == "EnemyPlayer" || collider.gameObject.tag == "LocalPlayer")
         {
             // Pick a random weapon
@@ -29,28 +28,26 @@ public class PickupScript : MonoBehaviour {
             // Range with int arguments excludes the upper bound, so every index is valid. An empty
             // PickableWeapon makes this lookup throw.
             WeaponDrag weaponToInstantiate = PickableWeapon[RandomWeaponIndex];
-            Debug.Log(PlayerManager.Instance.Player.GetComponentInChildren<Weapon>().Ammunition.name);
-            // This assigns to the prefab itself, so later copies of the same prefab keep this
-            // ammunition too.
-            weaponToInstantiate.GetComponent<Weapon>().Ammunition = PlayerManager.Instance.Player.GetComponentInChildren<Weapon>().Ammunition;
-            WeaponDrag instantiatedWeapon = Instantiate(weaponToInstantiate, PlayerManager.Instance.Player.transform.position, Quaternion.identity);
+            Debug.Log(collider.gameObject.GetComponentInChildren<Weapon>().Ammunition.name);
+            WeaponDrag instantiatedWeapon = Instantiate(weaponToInstantiate, collider.gameObject.transform.position, Quaternion.identity);
+            // The copy keeps the player's ammunition; the prefab stays as it is.
+            instantiatedWeapon.GetComponent<Weapon>().Ammunition = collider.gameObject.GetComponentInChildren<Weapon>().Ammunition;
             // The old weapon is destroyed first, then PlayerWeapon is repointed to the new
             // instance and parented to the player.
-            Destroy(PlayerManager.Instance.Player.GetComponent<PlayerMovement>().PlayerWeapon.gameObject);
-            Debug.Log(weaponToInstantiate.GetComponent<Weapon>().Ammunition.name);
-            PlayerManager.Instance.Player.GetComponent<PlayerMovement>().PlayerWeapon = instantiatedWeapon.transform;
-            instantiatedWeapon.transform.SetParent(PlayerManager.Instance.Player.transform);
+            Destroy(collider.gameObject.GetComponent<PlayerMovement>().PlayerWeapon.gameObject);
+            Debug.Log(instantiatedWeapon.GetComponent<Weapon>().Ammunition.name);
+            collider.gameObject.GetComponent<PlayerMovement>().PlayerWeapon = instantiatedWeapon.transform;
+            instantiatedWeapon.transform.SetParent(collider.gameObject.transform);
             Destroy(gameObject);
         } else if (collider.gameObject.tag == "Enemy")
         {
             // Bot branch: the same swap, but using the colliding bot's own BotBehaviour.Weapon.
             int RandomWeaponIndex = UnityEngine.Random.Range(0, PickableWeapon.Length);
             WeaponDrag weaponToInstantiate = PickableWeapon[RandomWeaponIndex];
-            weaponToInstantiate.GetComponent<Weapon>().Ammunition = collider.gameObject.GetComponent<BotBehaviour>().Weapon.GetComponent<Weapon>().Ammunition;
-            // This triples the speed stored on the prefab, so repeated bot pickups of one prefab
-            // compound it, e.g. 10, 30, 90.
-            weaponToInstantiate.GetComponent<Weapon>().BulletSpeed = weaponToInstantiate.GetComponent<Weapon>().BulletSpeed * 3;
             WeaponDrag instantiatedWeapon = Instantiate(weaponToInstantiate, collider.gameObject.transform.position, Quaternion.identity);
+            instantiatedWeapon.GetComponent<Weapon>().Ammunition = collider.gameObject.GetComponent<BotBehaviour>().Weapon.GetComponent<Weapon>().Ammunition;
+            // This triples the speed of the copy; the prefab keeps its own.
+            instantiatedWeapon.GetComponent<Weapon>().BulletSpeed = instantiatedWeapon.GetComponent<Weapon>().BulletSpeed * 3;
             Destroy(collider.gameObject.GetComponent<BotBehaviour>().Weapon.gameObject);
             collider.gameObject.GetComponent<BotBehaviour>().Weapon = instantiatedWeapon.gameObject;
             instantiatedWeapon.transform.SetParent(collider.gameObject.transform);

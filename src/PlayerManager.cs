@@ -20,9 +20,9 @@ public class PlayerManager : MonoBehaviour {
 
     private System.Collections.IEnumerator FindPlayer()
     {
-        // Every second re-reads Player from the first "PlayerTB"-tagged object, overwriting values
-        // set elsewhere, or null if none exists.
-        Player = GameObject.FindGameObjectWithTag("PlayerTB");
+        // Every second re-reads Player from the first "PlayerTB"-tagged object, and keeps the
+        // current player if none exists.
+        Player = GameObject.FindGameObjectWithTag("PlayerTB") ?? Player;
         yield return new WaitForSeconds(1);
         yield return FindPlayer();
     }

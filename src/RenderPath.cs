@@ -28,7 +28,7 @@ public class RenderPath : MonoBehaviour {
 
         Vector2 deltaPosition = (Vector2)transform.position;
 
-        // With the defaults, 10 / 0.02 = 500, so there are 501 points.
+        // Room for every step; the count is trimmed to the points set after the loop.
         _lineRenderer.positionCount = (int)Mathf.Ceil(MaxTime / TimeResolution) + 1;
 
         for (float t = 0; t < MaxTime; t += TimeResolution)
@@ -41,5 +41,6 @@ public class RenderPath : MonoBehaviour {
 
             counter++;
         }
+        _lineRenderer.positionCount = counter;
     }
 }
