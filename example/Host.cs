@@ -72,7 +72,7 @@ public static class Host
             Console.WriteLine($"  {go.name} [{go.tag}] {(Vector2)go.transform.position}");
             if (go.GetComponent<UnityEngine.UI.Text>() is { } text) Console.WriteLine($"    text: {text.text.Replace("\n", " | ")}");
             if (go.GetComponent<HealthScript>() is { } health) Console.WriteLine($"    health: {health.Health}");
-            if (go.GetComponent<PhotonView>() is { LastSent: not null } view) Console.WriteLine($"    sent: {string.Join(", ", view.LastSent)}");
+            if (go.GetComponent<PhotonView>() is { LastSent.Length: > 0 } view) Console.WriteLine($"    sent: {string.Join(", ", view.LastSent)}");
         }
     }
 }

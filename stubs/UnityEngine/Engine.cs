@@ -108,6 +108,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.Children.ToList()) DestroyNow(child.gameObject);
             foreach (Component component in go.Components.ToList()) DestroyNow(component);
             go.transform.SetParent(null);
+            go.transform.Destroyed = true;
             Objects.Remove(go);
         }
 
