@@ -35,6 +35,13 @@ public class JobTests
         Engine.Frame();
     }
 
+    // Runs until RandomDropper drops a crate.
+    static GameObject NextCrate()
+    {
+        for (int i = 0; i < 1200 && Object.FindObjectsOfType<PickupScript>().Length == 0; i++) Engine.Frame();
+        return Object.FindObjectsOfType<PickupScript>().Single().gameObject;
+    }
+
     [Fact]
     public void Menu_OpensMainAndSinglePlayer()
     {
@@ -177,8 +184,7 @@ public class JobTests
     public void Pickup_SwapsTheWeaponOfThePlayerThatTouchedIt()
     {
         StartMatch();
-        for (int i = 0; i < 1200 && Object.FindObjectsOfType<PickupScript>().Length == 0; i++) Engine.Frame();
-        GameObject crate = Object.FindObjectsOfType<PickupScript>().Single().gameObject;
+        GameObject crate = NextCrate();
         GameObject enemy = Find("PlayerTwo(Clone)");
         Transform enemyWeapon = enemy.GetComponent<PlayerMovement>().PlayerWeapon;
         Transform ownWeapon = Player.GetComponent<PlayerMovement>().PlayerWeapon;
@@ -191,6 +197,22 @@ public class JobTests
         Assert.Same(Resources.Load<GameObject>("Projectile").transform, newWeapon.GetComponent<Weapon>().Ammunition);
         Assert.Same(ownWeapon, Player.GetComponent<PlayerMovement>().PlayerWeapon);
         Assert.True(ownWeapon);
+    }
+
+    [Fact]
+    public void Pickup_ByTheBotTriplesTheSpeedOfItsCopyOnly()
+    {
+        Host.Start("Main");
+        Run("wait 30.1");
+        GameObject crate = NextCrate();
+        BotBehaviour bot = Find("Bot(Clone)").GetComponent<BotBehaviour>();
+        crate.transform.position = bot.transform.position;
+        Run("wait 0.1");
+        Weapon weapon = bot.Weapon.GetComponent<Weapon>();
+        Assert.Same(bot.transform, weapon.transform.parent);
+        Assert.Contains(weapon.BulletSpeed, new[] { 30f, 42f });
+        PickupScript prefab = Resources.Load<GameObject>("Crate").GetComponent<PickupScript>();
+        Assert.Equal(new[] { 10f, 14f }, prefab.PickableWeapon.Select(w => w.GetComponent<Weapon>().BulletSpeed));
     }
 
     [Fact]
