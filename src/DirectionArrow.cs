@@ -33,12 +33,18 @@ public class DirectionArrow : MonoBehaviour {
         _initialRotation = transform.rotation;
         // eulerAngles reports 0 to 360, so above 180 reads as negative: a start of -90 stays -90.
         _vectorRotation = _initialRotation.eulerAngles;
-        if (_vectorRotation.z > 180) _vectorRotation.z -= 360;
+        if (_vectorRotation.z > 180)
+        {
+            _vectorRotation.z -= 360;
+        }
     }
 	
 	// Update is called once per frame
 	void Update () {
-        if (Input.GetMouseButton(0)) HoldingOnArea();
+        if (Input.GetMouseButton(0))
+        {
+            HoldingOnArea();
+        }
 	}
 
 

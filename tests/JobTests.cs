@@ -9,13 +9,13 @@ using Random = UnityEngine.Random;
 // One test a job (../shared/JOBS.md), each through the example's scenes as the program runs them.
 public class JobTests
 {
-    static void Run(params string[] commands)
+    internal static void Run(params string[] commands)
     {
         foreach (string command in commands) Host.Do(command);
     }
 
-    static GameObject Find(string name) => Object.FindObjectsOfType<GameObject>().First(go => go.name == name);
-    static GameObject Player => PlayerManager.Instance.Player;
+    internal static GameObject Find(string name) => Object.FindObjectsOfType<GameObject>().First(go => go.name == name);
+    internal static GameObject Player => PlayerManager.Instance.Player;
     static string State => GameControl.Instance.GetCurrentSate();
 
     // Online: connected, the other player beside us at x = -2.

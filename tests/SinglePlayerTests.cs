@@ -3,16 +3,10 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
+using static JobTests;
 
 public class SinglePlayerTests
 {
-    static void Run(params string[] commands)
-    {
-        foreach (string command in commands) Host.Do(command);
-    }
-
-    static GameObject Find(string name) => Object.FindObjectsOfType<GameObject>().First(go => go.name == name);
-    static GameObject Player => PlayerManager.Instance.Player;
     static GameManager.TurnState State => GameManager.Instance.CurrentState;
 
     static void StartLevel(int level)

@@ -5,12 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class PhotonPlayer
-{
-    public readonly int ID;
-    internal PhotonPlayer(int id) { ID = id; }
-    public override string ToString() => "Player " + ID;
-}
+public class PhotonPlayer { }
 
 public class Room
 {
@@ -22,7 +17,7 @@ public class Room
 
 public static class PhotonNetwork
 {
-    internal static readonly PhotonPlayer Local = new PhotonPlayer(1), Remote = new PhotonPlayer(2);
+    internal static readonly PhotonPlayer Local = new PhotonPlayer(), Remote = new PhotonPlayer();
     static readonly List<Room> _rooms = new List<Room>();
     static readonly List<(string method, object arg)> _callbacks = new List<(string, object)>();
     internal static readonly List<object[]> RemoteMessages = new List<object[]>();
