@@ -38,8 +38,10 @@ public static class PhotonNetwork
 
     public static void ConnectUsingSettings(string gameVersion) => Callback("OnJoinedLobby");
 
+    // Both are refused while in a room.
     public static void JoinRandomRoom()
     {
+        if (_room != null) return;
         Room open = _rooms.FirstOrDefault(r => r.IsOpen);
         if (open == null) Callback("OnPhotonRandomJoinFailed");
         else Enter(open);
@@ -47,6 +49,7 @@ public static class PhotonNetwork
 
     public static void CreateRoom(string roomName)
     {
+        if (_room != null) return;
         var created = new Room();
         _rooms.Add(created);
         Enter(created);
