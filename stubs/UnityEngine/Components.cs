@@ -29,8 +29,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 scale = transform.localScale;
-                for (Transform t = transform.parent; t != null; t = t.parent) scale = Vector3.Scale(scale, t.localScale);
+                Vector3 scale = transform.LossyScale;
                 return new Rect(transform.position, new Vector2(size.x * Mathf.Abs(scale.x), size.y * Mathf.Abs(scale.y)));
             }
         }
