@@ -63,10 +63,9 @@ public static class Scenes
 
     static void Ground() => Add<BoxCollider2D>(Scaled(Make("Ground", new Vector3(0, -1)), 200, 1));
 
-    static void Platform(Vector3 position, float angle, (string, object) bounds1, (string, object) bounds2, bool upDown)
+    static void Platform(Vector3 position, (string, object) bounds1, (string, object) bounds2, bool upDown)
     {
         GameObject platform = Scaled(Make("Platform", position), 2, 0.3f);
-        platform.transform.rotation = Quaternion.Euler(0, 0, angle);
         Add<MovingPlatform>(platform, ("UpDown", upDown), bounds1, bounds2, ("Speed", 0.02f));
     }
 
@@ -165,7 +164,7 @@ public static class Scenes
         Ground();
 
         Add<RandomDropper>(game, ("_pickupPrefab", _crate));
-        Platform(new Vector3(0, 2), 90, ("UpperBound", 4f), ("LowerBound", 1f), true);
+        Platform(new Vector3(0, 2), ("UpperBound", 4f), ("LowerBound", 1f), true);
         Add<OfflinePlayBehaviour>(offline, ("_enemyPrefab", _bot), ("_enemySpawnPosition", Make("Bot Spawn", new Vector3(5, 0)).transform));
         Add<RandomDropper>(offline, ("_pickupPrefab", _crate));
         GameObject countdown = Make("Countdown", Vector3.zero, offline.transform);
@@ -192,7 +191,7 @@ public static class Scenes
         Ground();
         var bot = Object.Instantiate(_botTB, new Vector3(5, 0), Quaternion.identity).GetComponent<BotTurnBasedBehaviour>();
         if (number > 1) bot.ShootingPositions = new List<Vector2> { new Vector2(-5, 3), new Vector2(-4, 4) };
-        Platform(new Vector3(0, 3), -90, ("LeftBound", -2f), ("RightBound", 2f), false);
+        Platform(new Vector3(0, 3), ("LeftBound", -2f), ("RightBound", 2f), false);
     }
 
     public static void Register()

@@ -95,9 +95,9 @@ public class BotBehaviour : MonoBehaviour {
 
         //Formula: 0.5 * asin((-g * dist) / (v*v)), converted to degrees
         float angle = 0.5f * (Mathf.Asin(((-Physics.gravity.y) * dist) / (velocity * velocity)) * Mathf.Rad2Deg);
-        transform.GetChild(0).transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle * Mathf.Rad2Deg));
+        transform.GetChild(0).transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
 
-        float angleToRotate = angle * Mathf.Rad2Deg;
+        float angleToRotate = angle;
         if (angleToRotate > 90)
         {
             angleToRotate = 360 - angleToRotate;

@@ -38,7 +38,7 @@ public class BotTurnBasedBehaviour : MonoBehaviour {
     // Use this for initialization
     void Start() {
         Debug.Log(ShootingPositions.Count);
-        _wantedPosition = new Vector2(0, 0);
+        _wantedPosition = new Vector2(0, transform.position.y);
         Flip(_playerFacingRight);
     }
 
@@ -77,9 +77,9 @@ public class BotTurnBasedBehaviour : MonoBehaviour {
         }
         
         // Face right direction
-        if (transform.position.x > _wantedPosition.x && _playerFacingRight == false) {
+        if (transform.position.x > _wantedPosition.x && _playerFacingRight == true) {
             Flip(false);
-        }else if (transform.position.x < _wantedPosition.x && _playerFacingRight == true) {
+        }else if (transform.position.x < _wantedPosition.x && _playerFacingRight == false) {
             Flip(true);// facing right
         }
         

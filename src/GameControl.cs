@@ -18,6 +18,7 @@ public class GameControl : MonoBehaviour {
     [SerializeField] private Transform _endGameState;
 
     private float _timeInNewScene = 0;
+    private bool _gameEnded;
     private Transform[] _scenes;
 
     // Use this for initialization
@@ -84,8 +85,14 @@ public class GameControl : MonoBehaviour {
     }
 
     // Used to finish the game as the player loses or wins
+    // Only the first call counts: Update and PlayerNetwork call it again every frame or message.
     public void EndGame()
     {
+        if (_gameEnded)
+        {
+            return;
+        }
+        _gameEnded = true;
         StartCoroutine(EndTheGameForReal());
     }
 

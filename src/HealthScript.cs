@@ -30,7 +30,7 @@ public class HealthScript : MonoBehaviour
     {
         _health -= hitPoints;
         SetHealth(_health);
-        GetComponentInChildren<HealthContainer>().SetHealth(_health / _maxHealth);
+        GetComponentInChildren<HealthContainer>().SetHealth(Mathf.Max(_health / _maxHealth, 0));
     }
 
     public void SetHealth(float currentHealth)

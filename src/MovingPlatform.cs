@@ -27,7 +27,7 @@ public class MovingPlatform : MonoBehaviour {
             {
                 Speed = Speed * -1f;
             }
-            transform.Translate(new Vector3(Speed, 0f));
+            transform.Translate(new Vector3(0f, Speed));
         } else
         {
             if (transform.position.x > this.RightBound)
@@ -38,7 +38,7 @@ public class MovingPlatform : MonoBehaviour {
             {
                 Speed = Speed * -1f;
             }
-            transform.Translate(new Vector3(0f, Speed));
+            transform.Translate(new Vector3(Speed, 0f));
 
         }
         

@@ -24,6 +24,6 @@ public class PlayerManager : MonoBehaviour {
         // current player if none exists.
         Player = GameObject.FindGameObjectWithTag("PlayerTB") ?? Player;
         yield return new WaitForSeconds(1);
-        yield return FindPlayer();
+        StartCoroutine(FindPlayer());
     }
 }

@@ -126,9 +126,12 @@ public class JobTests
         Assert.True(shot.velocity.x < -9);
         Assert.Contains(Object.FindObjectsOfType<GameObject>(), go => go.name == "Hit(Clone)");
 
-        Run("remote send 0 0 0 0 true 0", "wait 1.1");
+        Run("remote send 0 0 0 0 true 0", "wait 0.5", "remote send 0 0 0 0 true 0", "wait 0.6");
         Assert.Equal("EndGameState", State);
         Assert.True(Find("Won").activeSelf);
+        // Only the first message ends the game: the second must not bring the end screen back.
+        Run("remote leave", "wait 0.5");
+        Assert.Equal("LobbyState", State);
     }
 
     [Fact]

@@ -61,6 +61,21 @@ public class SinglePlayerTests
         Assert.True(shot.velocity.x < 0 && shot.velocity.y > 0);
         Assert.Equal(12, -shot.velocity.x + shot.velocity.y, 0);
 
+        // A bot placed above the ground reaches its first point, turns and goes on.
+        GameObject high = Object.Instantiate(Resources.Load<GameObject>("Enemy"), new Vector3(1, 2), Quaternion.identity);
+        Run("wait 0.1");
+        Assert.False(high.GetComponent<SpriteRenderer>().flipX);
+        Run("wait 1");
+        Assert.True(high.transform.position.x > 1);
+        Assert.True(high.GetComponent<SpriteRenderer>().flipX);
+
+        // The level's platform moves left and right between its bounds.
+        Transform platform = Object.FindObjectsOfType<MovingPlatform>().Single().transform;
+        var xs = new List<float>();
+        for (int i = 0; i < 400; i++, Engine.Frame()) xs.Add(platform.position.x);
+        Assert.InRange(xs.Min(), -2.05f, -1.95f);
+        Assert.InRange(xs.Max(), 1.95f, 2.05f);
+
         StartLevel(2);
         BotTurnBasedBehaviour bot = Bot.GetComponent<BotTurnBasedBehaviour>();
         shot = NextShot();
