@@ -51,7 +51,7 @@ public class GameControl : MonoBehaviour {
         this._timeInNewScene = this._timeInNewScene + Time.deltaTime;
     }
 
-    public string GetCurrentSate()
+    public string GetCurrentState()
     {
         return _currentScene.name;
     }

@@ -63,7 +63,7 @@ public class NetworkController : MonoBehaviour {
         }
 
         // The wait timer only counts while in LobbyState and resets in any other state.
-        if (GameControl.Instance.GetCurrentSate() == "LobbyState")
+        if (GameControl.Instance.GetCurrentState() == "LobbyState")
         {
             _timeSinceMatch = _timeSinceMatch + Time.deltaTime;
         } else

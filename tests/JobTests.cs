@@ -16,7 +16,7 @@ public class JobTests
 
     internal static GameObject Find(string name) => Object.FindObjectsOfType<GameObject>().First(go => go.name == name);
     internal static GameObject Player => PlayerManager.Instance.Player;
-    static string State => GameControl.Instance.GetCurrentSate();
+    static string State => GameControl.Instance.GetCurrentState();
 
     // Online: connected, the other player beside us at x = -2.
     static void StartMatch()
