@@ -28,7 +28,7 @@ public class NetworkController : MonoBehaviour {
 
         // Only the locally owned player gets its camera, arrow and movement enabled.
         PlayerManager.Instance.Player.GetComponentInChildren<Camera>().enabled = true;
-        PlayerManager.Instance.Player.GetComponentInChildren<DirectionArrow>().gameObject.transform.localScale = new Vector3(1,1,1);
+        PlayerManager.Instance.Player.GetComponentInChildren<DirectionArrow>().gameObject.transform.localScale = Vector3.one;
         PlayerManager.Instance.Player.GetComponent<PlayerMovement>().enabled = true;
 
         // The second joiner starts here with index 1. The first starts in OnPhotonPlayerConnected

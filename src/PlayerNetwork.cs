@@ -40,7 +40,7 @@ public class PlayerNetwork : Photon.MonoBehaviour {
 
             stream.SendNext(_localPlayerWeapon.DirectionVectorProjectile);
             // Cleared after sending so each shot goes out once. A zero vector means no shot.
-            _localPlayerWeapon.DirectionVectorProjectile = new Vector2(0,0);
+            _localPlayerWeapon.DirectionVectorProjectile = Vector2.zero;
             stream.SendNext(gameObject.GetComponent<PlayerMovement>().GameOver);
             stream.SendNext(gameObject.GetComponent<PlayerMovement>().PlayerHealth);
         } else {
