@@ -51,15 +51,11 @@ public class BotTurnBasedBehaviour : MonoBehaviour {
 
     public void Flip(bool rightDirection) {
         _playerFacingRight = rightDirection;
-
-        Vector3 playerScale = transform.localScale;
         if (rightDirection) {
             GetComponent<SpriteRenderer>().flipX = true;
         } else {
             GetComponent<SpriteRenderer>().flipX = false;
         }
-
-        transform.localScale = playerScale;
     }
 
     private void MoveToRandomLocation() {

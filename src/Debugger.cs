@@ -11,15 +11,13 @@ public class Debugger : MonoBehaviour {
         
     private void Awake()
     {
-        Text txt = GetComponent<Text>();
         _instance = this;
-        _instance.UiText = txt;
+        UiText = GetComponent<Text>();
     }
 
     public void LogToText(string txt)
     {
-        string _txt = UiText.text;
-        UiText.text = (txt + "\n" + _txt);
+        UiText.text = txt + "\n" + UiText.text;
     }
 
     public static void Log(string txt)
