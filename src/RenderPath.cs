@@ -26,16 +26,16 @@ public class RenderPath : MonoBehaviour {
         _lineRenderer.positionCount = (int)(MaxTime / TimeResolution);
         int counter = 0;
 
-        Vector2 deltaPosition = transform.position;
+        Vector2 position = transform.position;
 
         // Room for every step; the count is trimmed to the points set after the loop.
         _lineRenderer.positionCount = (int)Mathf.Ceil(MaxTime / TimeResolution) + 1;
 
         for (float t = 0; t < MaxTime; t += TimeResolution)
         {
-            _lineRenderer.SetPosition(counter, deltaPosition);
+            _lineRenderer.SetPosition(counter, position);
 
-            deltaPosition += velocity * TimeResolution;
+            position += velocity * TimeResolution;
             // Gravity is scaled by the parent Rigidbody2D's gravityScale at every step.
             velocity += GetComponentInParent<Rigidbody2D>().gravityScale * Physics2D.gravity * TimeResolution;
 
